@@ -40,6 +40,7 @@ namespace Actualitzador
                 AssignarTextLabel(arxCount);
                 AssignarImatge(actualitzador.Icona);
                 pOrigen = actualitzador.ProgramaOrigen;
+                obrir = actualitzador.Obrir;
 
                 int arxius = 0;
 
@@ -76,12 +77,11 @@ namespace Actualitzador
                     AssignarTextLabel(arxCount, arxius);
                     bgWorker.ReportProgress(arxius * 100 / actualitzador.Arxius.Count);
                 }
-
-                obrir = actualitzador.Obrir;
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                errors += ex.Message;
                 MessageBox.Show(ex.Message);
             }
         }
@@ -142,11 +142,10 @@ namespace Actualitzador
         public Image Base64ToImage(string base64String)
         {
             byte[] imageBytes = Convert.FromBase64String(base64String);
-            using (MemoryStream ms = new MemoryStream(imageBytes, 0,imageBytes.Length))
-            {
-                Image image = Image.FromStream(ms, true);
-                return image;
-            }
+            // GDI+ necessita el flux obert mentre visqui la imatge
+            MemoryStream ms = new MemoryStream(imageBytes, 0,imageBytes.Length);
+            Image image = Image.FromStream(ms, true);
+            return image;
         }
         private void TancarFormulari()
         {

@@ -44,7 +44,7 @@ namespace JSON {
             using (var stream = new MemoryStream())
             {
                 serializer.WriteObject(stream, instance);
-                return Encoding.Default.GetString(stream.ToArray());
+                return Encoding.UTF8.GetString(stream.ToArray());
             }
         }
 
@@ -53,7 +53,7 @@ namespace JSON {
         /// </summary>
         public static TType DeSerialize(string json)
         {
-            using (var stream = new MemoryStream(Encoding.Default.GetBytes(json)))
+            using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(json)))
             {
                 var serializer = new DataContractJsonSerializer(typeof(TType));
                 return serializer.ReadObject(stream) as TType;

@@ -10,7 +10,8 @@ using Xunit;
 namespace Actualitzador.Tests
 {
     // Cada prova engega Actualitzador.exe amb mono, a la pantalla X de DISPLAY (xvfb-run), des d'una carpeta temporal
-    // amb l'actualitzar.json que escriu; els missatges es llegeixen (Ctrl+C, xclip) i es responen amb xdotool.
+    // amb l'actualitzar.json que escriu i LC_ALL=C (codificació per defecte no UTF-8);
+    // els missatges es llegeixen (Ctrl+C, xclip) i es responen amb xdotool.
     public class FrmActualitzadorTests : IDisposable
     {
         const string Icona = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR4nGNgaPj/HwAEggJ/59habAAAAABJRU5ErkJggg==";
@@ -38,13 +39,15 @@ namespace Actualitzador.Tests
             Arxiu("origen/a.txt", "nou a");
             Arxiu("origen/b.txt", "nou b");
             Arxiu("origen/Actualitzador.dll", "nou");
+            Arxiu("origen/Configuració.txt", "nou c");
             Arxiu("desti/a.txt", "vell a");
-            Iniciar(Script(), null, "origen/a.txt", "desti/a.txt", "origen/b.txt", "desti/b.txt", "origen/Actualitzador.dll", "desti/Actualitzador.dll");
+            Iniciar(Script(), null, "origen/a.txt", "desti/a.txt", "origen/b.txt", "desti/b.txt", "origen/Actualitzador.dll", "desti/Actualitzador.dll", "origen/Configuració.txt", "desti/Configuració.txt");
 
             Assert.True(actualitzador.WaitForExit(30000));
             Assert.Equal("nou a", File.ReadAllText(Path.Combine(carpeta, "desti/a.txt")));
             Assert.Equal("nou b", File.ReadAllText(Path.Combine(carpeta, "desti/b.txt")));
             Assert.False(File.Exists(Path.Combine(carpeta, "desti/Actualitzador.dll")));
+            Assert.Equal("nou c", File.ReadAllText(Path.Combine(carpeta, "desti/Configuració.txt")));
         }
 
         [Fact]
@@ -73,6 +76,13 @@ namespace Actualitzador.Tests
             Iniciar(obrir, obrir);
             Assert.True(actualitzador.WaitForExit(30000));
             Assert.False(File.Exists(blockupdate));
+
+            // Un arxiu nul a mitja feina: es mostra l'error, es comprova la versió i la finestra queda oberta
+            Iniciar(obrir, Compilar("1.0"), null, null);
+            RespondreMissatge("Object reference not set");
+            RespondreMissatge("El programa no s'ha actualitzat correctament");
+            Assert.True(File.Exists(blockupdate));
+            Assert.False(actualitzador.WaitForExit(8000));
         }
 
         [Fact]
@@ -106,12 +116,12 @@ namespace Actualitzador.Tests
         {
             var arxius = new List<Arxius>();
             for (int i = 0; i < origensIDestins.Length; i += 2)
-                arxius.Add(new Arxius { Origen = Path.Combine(carpeta, origensIDestins[i]), Desti = Path.Combine(carpeta, origensIDestins[i + 1]) });
+                arxius.Add(origensIDestins[i] == null ? null : new Arxius { Origen = Path.Combine(carpeta, origensIDestins[i]), Desti = Path.Combine(carpeta, origensIDestins[i + 1]) });
             var model = new JSON.Actualitzador { Programa = "Prova", Icona = Icona, Arxius = arxius, Obrir = obrir, ProgramaOrigen = programaOrigen };
 
             File.WriteAllText(Path.Combine(carpeta, "actualitzar.json"), JSONSerializer<JSON.Actualitzador>.Serialize(model));
             File.Copy(typeof(Arxius).Assembly.Location, Path.Combine(carpeta, "Actualitzador.exe"), true);
-            actualitzador = Process.Start(new ProcessStartInfo("mono", "Actualitzador.exe") { WorkingDirectory = carpeta, UseShellExecute = false });
+            actualitzador = Process.Start(new ProcessStartInfo("mono", "Actualitzador.exe") { WorkingDirectory = carpeta, UseShellExecute = false, EnvironmentVariables = { ["LC_ALL"] = "C" } });
         }
 
         string Arxiu(string nom, string text)
