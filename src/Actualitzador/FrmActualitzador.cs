@@ -44,7 +44,7 @@ namespace Actualitzador
 
                 int arxius = 0;
 
-                System.Threading.Thread.Sleep(2000);
+                Thread.Sleep(2000);
                 DateTime inici = DateTime.Now;
                 foreach (Arxius arxiu2 in actualitzador.Arxius)
                 {
@@ -105,13 +105,11 @@ namespace Actualitzador
                 if (fvOrigen.ProductVersion != fvDestino.ProductVersion)
                 {
                     MessageBox.Show("El programa no s'ha actualitzat correctament", "ValletoOnline");
-                    string filePath = "blockupdate";
-                    File.WriteAllText(filePath, DateTime.Now.AddDays(1).ToString("yyyyMMdd HH:mm:ss"));
+                    File.WriteAllText("blockupdate", DateTime.Now.AddDays(1).ToString("yyyyMMdd HH:mm:ss"));
                 }
             }
 
-            Thread t = new Thread(new ThreadStart(ObrirTancarProgramaMostrarError));
-            t.Start();
+            new Thread(ObrirTancarProgramaMostrarError).Start();
         }
 
         private void ObrirTancarProgramaMostrarError()
@@ -132,7 +130,7 @@ namespace Actualitzador
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if (keyData ==(Keys.Escape) && !bgWorker.IsBusy)
+            if (keyData == Keys.Escape && !bgWorker.IsBusy)
             {
                 Close();
             }
@@ -144,8 +142,7 @@ namespace Actualitzador
             byte[] imageBytes = Convert.FromBase64String(base64String);
             // GDI+ necessita el flux obert mentre visqui la imatge
             MemoryStream ms = new MemoryStream(imageBytes, 0,imageBytes.Length);
-            Image image = Image.FromStream(ms, true);
-            return image;
+            return Image.FromStream(ms, true);
         }
         private void TancarFormulari()
         {
